@@ -71,9 +71,9 @@ namespace Bankroller
 
       #region BankrollTable erstellen
 
-      // The table is created without a name. The snapshot file gets the Date, Money and Kurs
-      // columns from SaveDayBR.
-      _dt = new DataTable();
+      // The table is named, since XmlSerializer cannot write a DataTable without a name. The
+      // snapshot file gets the Date, Money and Kurs columns from SaveDayBR.
+      _dt = new DataTable("BankrollTable");
 
       myColumn = new DataColumn("Date", System.Type.GetType("System.DateTime"));
       _dt.Columns.Add(myColumn);
