@@ -22,7 +22,7 @@ namespace Bankroller.Tests
         public SettingsTests()
         {
             Directory.CreateDirectory(this.folder);
-            Settings.FilenameSelectedSites = this.File("selectedsites.xml");
+            Settings.FilenameSelectedSites = this.TempFile("selectedsites.xml");
             // A MessageBox waits for a click: the timer closes it and keeps its caption, so a test
             // that reaches one it does not expect fails instead of hanging.
             this.closer.Interval = 100;
@@ -51,9 +51,9 @@ namespace Bankroller.Tests
             settings.EncryptData = false;
             settings.Pwd = "geheim";
             settings.NoLimitTable.Rows[3]["Soll Stacks"] = 40;
-            settings.Save(this.File("settings.xml"));
+            settings.Save(this.TempFile("settings.xml"));
 
-            Settings loaded = Settings.Load(this.File("settings.xml"));
+            Settings loaded = Settings.Load(this.TempFile("settings.xml"));
             foreach (FieldInfo field in typeof(Settings).GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (field.FieldType.IsValueType || field.FieldType == typeof(string))
@@ -79,9 +79,9 @@ namespace Bankroller.Tests
                 row.Delete();
             }
             settings._ds.AcceptChanges();
-            settings.Save(this.File("settings.xml"));
+            settings.Save(this.TempFile("settings.xml"));
 
-            Settings loaded = Settings.CheckForBigStacks(Settings.Load(this.File("settings.xml")));
+            Settings loaded = Settings.CheckForBigStacks(Settings.Load(this.TempFile("settings.xml")));
             loaded = Settings.CheckForBigStacks(loaded);
             Assert.Equal(19, loaded.NoLimitTable.Rows.Count);
             Assert.Equal("NL100000", loaded.NoLimitTable.Rows[18]["Limit"]);
@@ -93,10 +93,10 @@ namespace Bankroller.Tests
         [Fact]
         public void SaveDayBRKeepsOneRowForToday()
         {
-            new Settings().SaveDayBR(this.File("bankroll.xml"), 1000m, 1.30m);
-            new Settings().SaveDayBR(this.File("bankroll.xml"), 1100m, 1.40m);
+            new Settings().SaveDayBR(this.TempFile("bankroll.xml"), 1000m, 1.30m);
+            new Settings().SaveDayBR(this.TempFile("bankroll.xml"), 1100m, 1.40m);
 
-            DataTable table = Settings.Load(this.File("bankroll.xml"))._dt;
+            DataTable table = Settings.Load(this.TempFile("bankroll.xml"))._dt;
             Assert.Single(table.Rows);
             Assert.Equal(DateTime.Today, table.Rows[0]["Date"]);
             Assert.Equal(1100m, table.Rows[0]["Money"]);
@@ -109,11 +109,11 @@ namespace Bankroller.Tests
             // A new Settings has the snapshot table of older files: Date and Money only.
             Settings older = new Settings();
             older._dt.Rows.Add(DateTime.Today.AddDays(-1), 900m);
-            older.Save(this.File("bankroll.xml"));
+            older.Save(this.TempFile("bankroll.xml"));
 
-            new Settings().SaveDayBR(this.File("bankroll.xml"), 1000m, 1.30m);
+            new Settings().SaveDayBR(this.TempFile("bankroll.xml"), 1000m, 1.30m);
 
-            DataTable table = Settings.Load(this.File("bankroll.xml"))._dt;
+            DataTable table = Settings.Load(this.TempFile("bankroll.xml"))._dt;
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal(900m, table.Rows[0]["Money"]);
             Assert.Equal(DBNull.Value, table.Rows[0]["Kurs"]);
@@ -124,10 +124,10 @@ namespace Bankroller.Tests
         [Fact]
         public void SaveCashOutAddsARowOnEachCall()
         {
-            new Settings().SaveCashOut(this.File("cashout.xml"), new DateTime(2026, 5, 1), "200", 1.10m);
-            new Settings().SaveCashOut(this.File("cashout.xml"), new DateTime(2026, 6, 1), "300", 1.20m);
+            new Settings().SaveCashOut(this.TempFile("cashout.xml"), new DateTime(2026, 5, 1), "200", 1.10m);
+            new Settings().SaveCashOut(this.TempFile("cashout.xml"), new DateTime(2026, 6, 1), "300", 1.20m);
 
-            DataTable table = Read(this.File("cashout.xml"));
+            DataTable table = Read(this.TempFile("cashout.xml"));
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal("300", table.Rows[1]["Money"]);
             Assert.Equal(1.20m, table.Rows[1]["Dollarkurs"]);
@@ -141,11 +141,11 @@ namespace Bankroller.Tests
             older.Columns.Add("Date", typeof(DateTime));
             older.Columns.Add("Money", typeof(string));
             older.Rows.Add(new DateTime(2026, 1, 1), "100");
-            Write(this.File("cashout.xml"), ds);
+            Write(this.TempFile("cashout.xml"), ds);
 
-            new Settings().SaveCashOut(this.File("cashout.xml"), new DateTime(2026, 5, 1), "200", 1.10m);
+            new Settings().SaveCashOut(this.TempFile("cashout.xml"), new DateTime(2026, 5, 1), "200", 1.10m);
 
-            DataTable table = Read(this.File("cashout.xml"));
+            DataTable table = Read(this.TempFile("cashout.xml"));
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal("100", table.Rows[0]["Money"]);
             Assert.Equal(1.10m, table.Rows[1]["Dollarkurs"]);
@@ -230,27 +230,27 @@ namespace Bankroller.Tests
         public void DecryptGivesBackWhatEncryptTook()
         {
             string text = "<Daten>Bankroll äöü €</Daten>" + new string('x', 5000);
-            System.IO.File.WriteAllText(this.File("data.xml"), text);
+            File.WriteAllText(this.TempFile("data.xml"), text);
 
-            string cipherText = Settings.Encrypt(this.File("data.xml"), this.File("data.enc"), "Passwort", "Salz", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256);
-            Assert.False(System.IO.File.Exists(this.File("data.xml")));
-            Assert.Equal(cipherText, System.IO.File.ReadAllText(this.File("data.enc")));
+            string cipherText = Settings.Encrypt(this.TempFile("data.xml"), this.TempFile("data.enc"), "Passwort", "Salz", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256);
+            Assert.False(File.Exists(this.TempFile("data.xml")));
+            Assert.Equal(cipherText, File.ReadAllText(this.TempFile("data.enc")));
             Assert.DoesNotContain("Bankroll", cipherText);
 
-            Settings.Decrypt(this.File("data.enc"), this.File("data.xml"), "Passwort", "Salz", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256);
-            Assert.Equal(text, System.IO.File.ReadAllText(this.File("data.xml")));
+            Settings.Decrypt(this.TempFile("data.enc"), this.TempFile("data.xml"), "Passwort", "Salz", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256);
+            Assert.Equal(text, File.ReadAllText(this.TempFile("data.xml")));
         }
 
         [Fact]
         public void MissingSourceReturnsItsName()
         {
-            string missing = this.File("missing.xml");
-            Assert.Equal(missing, Settings.Encrypt(missing, this.File("data.enc"), "Passwort", "Salz", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256));
-            Assert.Equal(missing, Settings.Decrypt(missing, this.File("data.xml"), "Passwort", "Salz", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256));
-            Assert.False(System.IO.File.Exists(this.File("data.enc")));
+            string missing = this.TempFile("missing.xml");
+            Assert.Equal(missing, Settings.Encrypt(missing, this.TempFile("data.enc"), "Passwort", "Salz", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256));
+            Assert.Equal(missing, Settings.Decrypt(missing, this.TempFile("data.xml"), "Passwort", "Salz", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256));
+            Assert.False(File.Exists(this.TempFile("data.enc")));
         }
 
-        private string File(string name)
+        private string TempFile(string name)
         {
             return Path.Combine(this.folder, name);
         }
