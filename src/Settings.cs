@@ -1085,13 +1085,11 @@ namespace Bankroller
 					
 					DataRow[] _dr = _tab.Select("", "Index");
 					DataRow myrow;
+            // Each row that has an ImageFile sets the key of the next image from the end of the list.
+            int index = iList.Images.Count;
 					foreach (DataRow myrow_loopVariable in _dr)
 					{
 						myrow = myrow_loopVariable;
-            // The index is taken from the image count and not from the row, so every row that has
-            // an ImageFile sets the key of the last image in the list.
-            int index = iList.Images.Count;
-
             if (_tab.Columns.Contains("ImageFile") && myrow["ImageFile"].ToString() != "")
             {
               index -= 1;

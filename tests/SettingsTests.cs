@@ -199,6 +199,7 @@ namespace Bankroller.Tests
         {
             Settings.SaveDefaultFile();
             Settings.SaveNewAccount("Heimspiel", "heimspiel.png");
+            Settings.SaveNewAccount("Club", "club.png");
             Assert.Equal("Heimspiel", Settings.LoadSites("AvailableSites").Items[8].Text);
 
             ImageList images = new ImageList();
@@ -206,10 +207,12 @@ namespace Bankroller.Tests
             {
                 images.Images.Add(new Bitmap(16, 16));
             }
-            Assert.Equal(15, Settings.LoadImageList(images).Images.IndexOfKey("heimspiel.png"));
+            Settings.LoadImageList(images);
+            Assert.Equal(15, images.Images.IndexOfKey("heimspiel.png"));
+            Assert.Equal(14, images.Images.IndexOfKey("club.png"));
 
             Assert.True(Settings.DeleteAccount("Heimspiel"));
-            Assert.Equal(8, Settings.LoadSites("AvailableSites").Items.Count);
+            Assert.Equal(9, Settings.LoadSites("AvailableSites").Items.Count);
         }
 
         [Fact]
