@@ -498,7 +498,9 @@ namespace Bankroller
       }
       catch (Exception ex)
       {
+        // A file that cannot be read is kept as it is, so no earlier snapshot is lost.
         MessageBox.Show(ex.ToString());
+        return;
       }
 
       // Serializen und in die Datei schreiben
@@ -544,10 +546,16 @@ namespace Bankroller
             ds.Tables[0].Columns.Add(myColumn);
           }
         }
-      }  catch(Exception) {}
+      }  catch(FileNotFoundException) {}
+      catch(Exception ex)
+      {
+        // A file that exists but cannot be read is kept as it is, so no earlier cash-out is lost.
+        MessageBox.Show(ex.ToString());
+        return;
+      }
 
-      // ds.Tables[0] is the table read from the file when the load succeeded, otherwise the local
-      // _dt built above.
+      // ds.Tables[0] is the table read from the file when the load succeeded, otherwise, when
+      // there is no file yet, the local _dt built above.
       myRow = ds.Tables[0].NewRow();
       myRow["Date"] = date;
       myRow["Money"] = Money;
@@ -604,11 +612,18 @@ namespace Bankroller
             myColumn = new DataColumn("ImageFile", System.Type.GetType("System.String"));
             ds.Tables[0].Columns.Add(myColumn);
           }
+          _DTSelectedSites = ds.Tables[0];
         }
 			}
-			catch (Exception)
+			catch (FileNotFoundException)
 			{
-			// DateiFehler wenn die Datei nicht gelesen werden konnte
+			// Die Datei gibt es noch nicht: die Sites werden neu angelegt
+			}
+			catch (Exception exp)
+			{
+				// Eine Datei, die nicht gelesen werden konnte, bleibt wie sie ist
+				MessageBox.Show(exp.ToString());
+				return;
 			}
 
       foreach (ListViewItem lvAvailableItem in lv_available.Items)
@@ -634,9 +649,8 @@ namespace Bankroller
 				}
 				if (!found)
 				{
-					// New rows go into _DTSelectedSites. After a successful load ds no longer
-					// holds that table, so a site that is in the list views but not in the file is
-					// added only when the file could not be read.
+					// New rows go into _DTSelectedSites, which is the table read from the file or,
+					// when there is no file yet, the new one; either way it is saved below.
 					DataRow _NewDataRow = _DTSelectedSites.NewRow();
 					_NewDataRow["Text"] = lvAvailableItem.Text;
 					_NewDataRow["ImageIndex"] = lvAvailableItem.ImageIndex;
@@ -1391,8 +1405,11 @@ namespace Bankroller
         // plaintext is never longer than ciphertext.
         byte[] plainTextBytes = new byte[cipherTextBytes.Length];
         
-        // Start decrypting.
-        int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+        // Start decrypting. A read may return fewer bytes than asked for, so read until the end.
+        int decryptedByteCount = 0;
+        int readByteCount;
+        while ((readByteCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+          decryptedByteCount += readByteCount;
         
         // Close both streams.
         memoryStream.Close();

@@ -118,6 +118,13 @@ namespace Bankroller.Tests
             Assert.Equal(900m, table.Rows[0]["Money"]);
             Assert.Equal(DBNull.Value, table.Rows[0]["Kurs"]);
             Assert.Equal(1.30m, table.Rows[1]["Kurs"]);
+
+            // A file that cannot be read is shown and kept as it is.
+            File.WriteAllText(this.TempFile("bankroll.xml"), "<Settings>");
+            new Settings().SaveDayBR(this.TempFile("bankroll.xml"), 1100m, 1.40m);
+            Assert.NotNull(this.message);
+            this.message = null;
+            Assert.Equal("<Settings>", File.ReadAllText(this.TempFile("bankroll.xml")));
         }
 
         // Job 5: cash-out log
@@ -131,6 +138,12 @@ namespace Bankroller.Tests
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal("300", table.Rows[1]["Money"]);
             Assert.Equal(1.20m, table.Rows[1]["Dollarkurs"]);
+
+            File.WriteAllText(this.TempFile("cashout.xml"), "<DataSet>");
+            new Settings().SaveCashOut(this.TempFile("cashout.xml"), new DateTime(2026, 7, 1), "400", 1.30m);
+            Assert.NotNull(this.message);
+            this.message = null;
+            Assert.Equal("<DataSet>", File.ReadAllText(this.TempFile("cashout.xml")));
         }
 
         [Fact]
@@ -174,6 +187,12 @@ namespace Bankroller.Tests
             DataRow row = Read(Settings.FilenameSelectedSites).Select("Text = 'Mansion Poker'")[0];
             Assert.Equal(false, row["Euro"]);
             Assert.Equal(12.5m, row["Value"]);
+
+            File.WriteAllText(Settings.FilenameSelectedSites, "<DataSet>");
+            Settings.SaveSelectedSites(available, selected);
+            Assert.NotNull(this.message);
+            this.message = null;
+            Assert.Equal("<DataSet>", File.ReadAllText(Settings.FilenameSelectedSites));
         }
 
         [Fact]
