@@ -63,11 +63,7 @@ namespace Bankroller
         {
             if (this.components != null)
             {
-                IDisposable disposableComponents = this.components;
-                if (disposableComponents != null)
-                {
-                    disposableComponents.Dispose();
-                }
+                this.components.Dispose();
             }
         }
 
@@ -232,12 +228,9 @@ namespace Bankroller
         private void trackBar1_Scroll(object sender, EventArgs e)
         {
             string path = null;
-            int num;
-            int empty;
             if (this.tabControl1.SelectedIndex == 0)
             {
-                num = this.trackBar1.Value;
-                this.label1.Text = num.ToString() + " BigBets Bankroll Managment";
+                this.label1.Text = this.trackBar1.Value.ToString() + " BigBets Bankroll Managment";
                 // Fixed Limit, No Limit and Sit and Go thresholds live in separate settings
                 // fields. Moving the slider on one tab never overwrites another tab's level.
                 this.settings.BRMBigBets = this.trackBar1.Value;
@@ -246,16 +239,14 @@ namespace Bankroller
             {
                 if (this.tabControl1.SelectedIndex == 1)
                 {
-                    empty = this.trackBar1.Value;
-                    this.label1.Text = empty.ToString() + " Stacks Bankroll Managment";
+                    this.label1.Text = this.trackBar1.Value.ToString() + " Stacks Bankroll Managment";
                     this.settings.BRMStacks = this.trackBar1.Value;
                 }
                 else
                 {
                     if (this.tabControl1.SelectedIndex == 2)
                     {
-                        num = this.trackBar1.Value;
-                        this.label1.Text = num.ToString() + " BuyIns Bankroll Managment";
+                        this.label1.Text = this.trackBar1.Value.ToString() + " BuyIns Bankroll Managment";
                         this.settings.BRMSNGs = this.trackBar1.Value;
                     }
                 }
@@ -469,7 +460,6 @@ namespace Bankroller
             this.tabControl1.SelectedIndex = settings.TabPageIndex;
 
             // Datagridview, Trackbar einstellen, Labeltext  
-            int vv;
             if (this.tabControl1.SelectedIndex == 0)
             {
                 this.dataGridView1.DataSource = this.FixedLimitTable;
@@ -484,10 +474,8 @@ namespace Bankroller
                 {
                     this.trackBar1.Value = 500;
                 }
-                vv = this.trackBar1.Value;
-                this.label1.Text = vv.ToString() + " BigBets Bankroll Managment";
+                this.label1.Text = this.trackBar1.Value.ToString() + " BigBets Bankroll Managment";
             }
-            int xx;
             if (this.tabControl1.SelectedIndex == 1)
             {
                 this.dataGridView2.DataSource = this.NoLimitTable;
@@ -500,10 +488,8 @@ namespace Bankroller
                 {
                     this.trackBar1.Value = 100;
                 }
-                xx = this.trackBar1.Value;
-                this.label1.Text = xx.ToString() + " Stacks Bankroll Managment";
+                this.label1.Text = this.trackBar1.Value.ToString() + " Stacks Bankroll Managment";
             }
-            int i;
             if (this.tabControl1.SelectedIndex == 2)
             {
                 this.dataGridView3.DataSource = this.SNGTable;
@@ -516,8 +502,7 @@ namespace Bankroller
                 {
                     this.trackBar1.Value = 100;
                 }
-                i = this.trackBar1.Value;
-                this.label1.Text = i.ToString() + " BuyIns Bankroll Managment";
+                this.label1.Text = this.trackBar1.Value.ToString() + " BuyIns Bankroll Managment";
             }
         }
 
@@ -670,7 +655,7 @@ namespace Bankroller
             // A stake is green when the bankroll covers at least the chosen number of units, with
             // equality counting as playable. For example, 500 big bets against a threshold of 500
             // is green.
-            if (Convert.ToInt64(e.Value) >= (long)this.trackBar1.Value)
+            if (Convert.ToInt64(e.Value) >= this.trackBar1.Value)
             {
                 // Both outcomes set white text so it stays readable on the green and red
                 // backgrounds, matching the legend labels.
@@ -690,9 +675,6 @@ namespace Bankroller
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
             string path = null;
-            int num;
-            int value;
-            int value2;
             if (this.tabControl1.SelectedIndex == 0)
             {
                 // Counts are recomputed before the table is bound, so the grid shows current
@@ -716,8 +698,7 @@ namespace Bankroller
                 {
                     this.trackBar1.Value = 500;
                 }
-                num = this.trackBar1.Value;
-                this.label1.Text = num.ToString() + " Big Bets Bankroll Managment";
+                this.label1.Text = this.trackBar1.Value.ToString() + " Big Bets Bankroll Managment";
             }
             else
             {
@@ -739,8 +720,7 @@ namespace Bankroller
                     {
                         this.trackBar1.Value = 100;
                     }
-                    value2 = this.trackBar1.Value;
-                    this.label1.Text = value2.ToString() + " Stacks Bankroll Managment";
+                    this.label1.Text = this.trackBar1.Value.ToString() + " Stacks Bankroll Managment";
                 }
                 else
                 {
@@ -762,8 +742,7 @@ namespace Bankroller
                         {
                             this.trackBar1.Value = 100;
                         }
-                        value = this.trackBar1.Value;
-                        this.label1.Text = value.ToString() + " BuyIns Bankroll Managment";
+                        this.label1.Text = this.trackBar1.Value.ToString() + " BuyIns Bankroll Managment";
                     }
                 }
             }
@@ -783,7 +762,7 @@ namespace Bankroller
             {
                 return;
             }
-            if (Convert.ToInt64(e.Value) >= (long)this.trackBar1.Value)
+            if (Convert.ToInt64(e.Value) >= this.trackBar1.Value)
             {
                 e.CellStyle.BackColor = Color.Green;
                 e.CellStyle.ForeColor = Color.White;
@@ -807,7 +786,7 @@ namespace Bankroller
             {
                 return;
             }
-            if (Convert.ToInt64(e.Value) >= (long)this.trackBar1.Value)
+            if (Convert.ToInt64(e.Value) >= this.trackBar1.Value)
             {
                 e.CellStyle.BackColor = Color.Green;
                 e.CellStyle.ForeColor = Color.White;
