@@ -270,8 +270,6 @@ namespace Bankroller
             DataRow dataRow = null;
             DataColumn column = null;
             string path = null;
-            column = null;
-            dataRow = null;
             // The settings file sits beside the executable and is shared by Load, the slider and
             // the tab switch.
             path = Application.StartupPath + "/settings.xml";
@@ -514,16 +512,12 @@ namespace Bankroller
         {
             string value;
             IEnumerator enumerator;
-            decimal dec;
+            decimal bigBets;
             DataRow row;
 
-            CultureInfo nc = null;
-            enumerator = null;
-            row = null;
-            value = null;
             // de-DE reads the comma as the decimal separator, so "0,04" parses as 0.04 regardless
             // of the machine's regional settings.
-            nc = new CultureInfo("de-DE");
+            CultureInfo nc = new CultureInfo("de-DE");
             enumerator = this.FixedLimitTable.Rows.GetEnumerator();
             try
             {
@@ -535,13 +529,13 @@ namespace Bankroller
                     // For example, "$0,02/0,04" becomes "0,04". A bankroll of 100 divided by 0.04
                     // gives 2500 big bets.
                     value = value.Remove(0, value.IndexOf("/") + 1);
-                    decimal value2 = decimal.Parse(value, nc);
-                    dec = decimal.Divide(this.dBankroll, value2);
+                    decimal bigBet = decimal.Parse(value, nc);
+                    bigBets = decimal.Divide(this.dBankroll, bigBet);
                     // Floor counts only whole big bets, so 2499.9 shows as 2499 and a partly
                     // covered unit never turns a stake green.
-                    dec = decimal.Floor(dec);
+                    bigBets = decimal.Floor(bigBets);
                     // Convert.ToInt64 matches the Int64 type of the BigBets column.
-                    row["BigBets"] = Convert.ToInt64(dec);
+                    row["BigBets"] = Convert.ToInt64(bigBets);
                 }
             }
             finally
@@ -565,14 +559,10 @@ namespace Bankroller
         {
             string value;
             IEnumerator enumerator;
-            decimal dec;
+            decimal stacks;
             DataRow row;
 
-            CultureInfo nc = null;
-            enumerator = null;
-            row = null;
-            value = null;
-            nc = new CultureInfo("de-DE");
+            CultureInfo nc = new CultureInfo("de-DE");
             enumerator = this.NoLimitTable.Rows.GetEnumerator();
             try
             {
@@ -582,10 +572,10 @@ namespace Bankroller
                     value = row["Limit"].ToString();
                     // "NL25" becomes "25". A bankroll of 1000 divided by 25 gives 40 stacks.
                     value = value.Remove(0, 2);
-                    decimal value2 = decimal.Parse(value, nc);
-                    dec = decimal.Divide(this.dBankroll, value2);
-                    dec = decimal.Floor(dec);
-                    row["Stacks"] = Convert.ToInt64(dec);
+                    decimal stack = decimal.Parse(value, nc);
+                    stacks = decimal.Divide(this.dBankroll, stack);
+                    stacks = decimal.Floor(stacks);
+                    row["Stacks"] = Convert.ToInt64(stacks);
                 }
             }
             finally
@@ -607,14 +597,10 @@ namespace Bankroller
         {
             string value;
             IEnumerator enumerator;
-            decimal dec;
+            decimal buyIns;
             DataRow row;
 
-            CultureInfo nc = null;
-            enumerator = null;
-            row = null;
-            value = null;
-            nc = new CultureInfo("de-DE");
+            CultureInfo nc = new CultureInfo("de-DE");
             enumerator = this.SNGTable.Rows.GetEnumerator();
             try
             {
@@ -625,10 +611,10 @@ namespace Bankroller
                     // "$11" becomes "11". A bankroll of 1000 divided by 11 gives 90.9, which
                     // floors to 90 buy-ins.
                     value = value.Remove(0, 1);
-                    decimal value2 = decimal.Parse(value, nc);
-                    dec = decimal.Divide(this.dBankroll, value2);
-                    dec = decimal.Floor(dec);
-                    row["BuyIns"] = Convert.ToInt64(dec);
+                    decimal buyIn = decimal.Parse(value, nc);
+                    buyIns = decimal.Divide(this.dBankroll, buyIn);
+                    buyIns = decimal.Floor(buyIns);
+                    row["BuyIns"] = Convert.ToInt64(buyIns);
                 }
             }
             finally
