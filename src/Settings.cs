@@ -490,7 +490,6 @@ namespace Bankroller
 
         // Neuen Bankrolleintrag erstellen
         DataRow myRow = _dt.NewRow();
-        int cnt = _dt.Rows.Count;
         myRow["Date"] = System.DateTime.Today;
         myRow["Money"] = Money;
         myRow["Kurs"] = Kurs;
@@ -526,7 +525,6 @@ namespace Bankroller
       _dt.Columns.Add(myColumn);
       myColumn = new DataColumn("Dollarkurs", System.Type.GetType("System.Decimal"));
       _dt.Columns.Add(myColumn);
-      myRow = _dt.NewRow();
       ds.Tables.Add(_dt);
 
       // Cashout.xml einlesen
@@ -733,18 +731,16 @@ namespace Bankroller
 
 					// The empty filter selects all rows, ordered by the Index column.
 					DataRow[] _dr = _tab.Select("", "Index");
-					DataRow myrow;
 					int _index;
 					try
 					{
-						foreach (DataRow myrow_loopVariable in _dr)
+						foreach (DataRow myrow in _dr)
 						{
-							myrow = myrow_loopVariable;
               if (SiteChoose == "AvailableSites" && !Convert.ToBoolean(myrow["Selected"]))
               {
                 _lvi = new ListViewItem();
                 _lvi.Text = myrow["Text"].ToString();
-                _lvi.ImageIndex = (int)Convert.ToInt16(myrow["ImageIndex"]);
+                _lvi.ImageIndex = Convert.ToInt16(myrow["ImageIndex"]);
 
                 _index = Convert.ToInt16(myrow["Index"]);
                 // Available items are appended in Index order; their stored Index is read but not
@@ -758,7 +754,7 @@ namespace Bankroller
               {
                 _lvi = new ListViewItem();
                 _lvi.Text = myrow["Text"].ToString();
-                _lvi.ImageIndex = (int)Convert.ToInt16(myrow["ImageIndex"]);
+                _lvi.ImageIndex = Convert.ToInt16(myrow["ImageIndex"]);
 
                 _index = Convert.ToInt16(myrow["Index"]);
                 // Selected items are inserted at their stored Index, so that index must not be
@@ -932,7 +928,7 @@ namespace Bankroller
         // fails.
         NewMDataRow = _DTSelectedSites.NewRow();
         NewMDataRow["Text"] = "Mansion Poker";
-        NewMDataRow["Index"] = int.Parse("0");
+        NewMDataRow["Index"] = 0;
         NewMDataRow["ImageIndex"] = 6;
         NewMDataRow["Selected"] = false;
         NewMDataRow["Euro"] = true;
@@ -969,7 +965,7 @@ namespace Bankroller
         NewMDataRow = _DTSelectedSites.NewRow();
         NewMDataRow["Text"] = "888.com";
         NewMDataRow["Index"] = 4;
-        NewMDataRow["ImageIndex"] = int.Parse("0");
+        NewMDataRow["ImageIndex"] = 0;
         NewMDataRow["Selected"] = false;
         NewMDataRow["Euro"] = true;
         NewMDataRow["Value"] = 0;
@@ -1006,7 +1002,7 @@ namespace Bankroller
         // have their own 0-based positions, which LoadSites uses to insert the selected items.
         NewMDataRow = _DTSelectedSites.NewRow();
         NewMDataRow["Text"] = "PartyPoker";
-        NewMDataRow["Index"] = int.Parse("0");
+        NewMDataRow["Index"] = 0;
         NewMDataRow["ImageIndex"] = 7;
         NewMDataRow["Selected"] = true;
         NewMDataRow["Euro"] = true;
@@ -1098,12 +1094,10 @@ namespace Bankroller
 					_tab = ds.Tables[0];
 					
 					DataRow[] _dr = _tab.Select("", "Index");
-					DataRow myrow;
             // Each row that has an ImageFile sets the key of the next image from the end of the list.
             int index = iList.Images.Count;
-					foreach (DataRow myrow_loopVariable in _dr)
+					foreach (DataRow myrow in _dr)
 					{
-						myrow = myrow_loopVariable;
             if (_tab.Columns.Contains("ImageFile") && myrow["ImageFile"].ToString() != "")
             {
               index -= 1;
