@@ -37,7 +37,7 @@ namespace Bankroller.Tests
             Assert.Null(this.message);
         }
 
-        // Job 3: settings file
+        // Settings file
         [Fact]
         public void SaveAndLoadKeepEveryPublicFieldAndTheTargetTables()
         {
@@ -89,7 +89,7 @@ namespace Bankroller.Tests
             Assert.Equal("$1000/2000", loaded.FixedLimitTable.Rows[20]["Limit"]);
         }
 
-        // Job 4: daily bankroll snapshot
+        // Daily bankroll snapshot
         [Fact]
         public void SaveDayBRKeepsOneRowForToday()
         {
@@ -127,7 +127,7 @@ namespace Bankroller.Tests
             Assert.Equal("<Settings>", File.ReadAllText(this.TempFile("bankroll.xml")));
         }
 
-        // Job 5: cash-out log
+        // Cash-out log
         [Fact]
         public void SaveCashOutAddsARowOnEachCall()
         {
@@ -164,7 +164,7 @@ namespace Bankroller.Tests
             Assert.Equal(1.10m, table.Rows[1]["Dollarkurs"]);
         }
 
-        // Job 6: site lists
+        // Site lists
         [Fact]
         public void DefaultSitesAreLoadedSavedAndGivenTheirCurrency()
         {
@@ -212,7 +212,7 @@ namespace Bankroller.Tests
             Assert.Equal("Titan Poker", Settings.LoadSites("SelectedSites").Items[1].Text);
         }
 
-        // Job 7: own accounts
+        // Own accounts
         [Fact]
         public void OwnAccountIsAddedKeyedAndDeleted()
         {
@@ -247,7 +247,7 @@ namespace Bankroller.Tests
             Assert.Equal(15, Read(Settings.FilenameSelectedSites).Rows.Count);
         }
 
-        // Job 8: data file encryption
+        // Data file encryption
         [Fact]
         public void DecryptGivesBackWhatEncryptTook()
         {
