@@ -1083,7 +1083,6 @@ namespace Bankroller
     {
 			DataSet ds = new DataSet("myDataSet");
 			DataTable _tab = new DataTable();
-			ListView lw1 = new ListView();
 			
 			if (File.Exists(FilenameSelectedSites))
 			{
